@@ -784,10 +784,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 						// as a match.
 						if (country.CountryCode == countryCode || country.CountryCode.IndexOf(countryCode) >= 0)
 						{
-							// The list is cleared only when this entry is not part of the one
-							// matched before it. Zones from related matching entries are shown
-							// together.
-							if (country.CountryCode.IndexOf(lastFoundCountryCode) < 0 || string.IsNullOrEmpty(lastFoundCountryCode))
+							// The list is cleared only at the first matching entry, so the zones of
+							// all entries that hold the country are shown together.
+							if (string.IsNullOrEmpty(lastFoundCountryCode))
 							{
 								lbTimeZones.Items.Clear();
 							}
