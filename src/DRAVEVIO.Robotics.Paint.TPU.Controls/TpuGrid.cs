@@ -7,7 +7,7 @@ using DRAVEVIO.Robotics.Paint.Logging;
 namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 {
 	/// <summary>Grid of text cells with header rows.</summary>
-	public class TpuGrid : Control
+	public class TpuGrid : TpuControl
 	{
 		/// <summary>Handler of OnEnter.</summary>
 		public delegate void TpuGrid_OnEnter();
@@ -82,12 +82,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		/// <summary>Raised when Row or Column changes.</summary>
 		public new event TpuGrid_OnCursorChanged OnCursorChanged;
 
-		public TpuGrid()
-		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
-			BackColor = Color.White;
-		}
-
 		/// <summary>The cells.</summary>
 		public TpuGridItems Items { get; } = new TpuGridItems();
 
@@ -105,12 +99,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 
 		/// <summary>Highlights the whole cursor row.</summary>
 		public bool WholeLineSelection { get; set; }
-
-		public new bool DoubleBuffered
-		{
-			get { return base.DoubleBuffered; }
-			set { base.DoubleBuffered = value; }
-		}
 
 		/// <summary>Cursor column; a change raises OnCursorChanged.</summary>
 		public int Column
@@ -161,11 +149,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			Invalidate();
 		}
 
-		protected override bool IsInputKey(Keys keyData)
-		{
-			return keyData == Keys.Up || keyData == Keys.Down || keyData == Keys.Enter || base.IsInputKey(keyData);
-		}
-
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			try
@@ -193,7 +176,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			try
 			{
 				base.OnMouseDown(e);
-				Focus();
 				int row = (e.Y - 1) / (Font.Height + 6);
 				if (row >= RowsHeader && row + _top < Items.Rows)
 					Row = row + _top;

@@ -9,7 +9,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 	/// <summary>
 	/// One-line box that shows one item of a list; Up/Down move through the items.
 	/// </summary>
-	public class TpuListBox : Control
+	public class TpuListBox : TpuControl
 	{
 		/// <summary>
 		/// Raised with the new cursor when the cursor moves to an item.
@@ -61,13 +61,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		/// <summary>Raised by Enter or a click, with the cursor.</summary>
 		public new event EventHandler<TpuListBox, int> OnEnter;
 
-		/// <summary>Creates an empty list box.</summary>
-		public TpuListBox()
-		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
-			BackColor = Color.White;
-		}
-
 		/// <summary>The items of the list.</summary>
 		public TpuListBoxItemCollection Items { get; } = new TpuListBoxItemCollection();
 
@@ -115,11 +108,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			}
 		}
 
-		protected override bool IsInputKey(Keys keyData)
-		{
-			return keyData == Keys.Up || keyData == Keys.Down || keyData == Keys.Enter || base.IsInputKey(keyData);
-		}
-
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			try
@@ -142,12 +130,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			}
 		}
 
-		protected override void OnMouseDown(MouseEventArgs e)
-		{
-			base.OnMouseDown(e);
-			Focus();
-		}
-
 		protected override void OnClick(EventArgs e)
 		{
 			try
@@ -159,12 +141,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			{
 				Log.Exception(x);
 			}
-		}
-
-		protected override void OnTextChanged(EventArgs e)
-		{
-			base.OnTextChanged(e);
-			Invalidate();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

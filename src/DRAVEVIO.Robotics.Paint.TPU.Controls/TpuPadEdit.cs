@@ -8,23 +8,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 	/// <summary>
 	/// Field that shows its Text and asks for a pad to edit it on a click or Enter.
 	/// </summary>
-	public class TpuPadEdit : Control
+	public class TpuPadEdit : TpuControl
 	{
 		/// <summary>
 		/// Raised on a click or Enter while the field is enabled.
 		/// </summary>
 		public new event Handler<TpuPadEdit> OnEnter;
-
-		public TpuPadEdit()
-		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
-			BackColor = Color.White;
-		}
-
-		protected override bool IsInputKey(Keys keyData)
-		{
-			return keyData == Keys.Enter || base.IsInputKey(keyData);
-		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
@@ -38,14 +27,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
-			Focus();
 			RaiseEnter();
-		}
-
-		protected override void OnTextChanged(EventArgs e)
-		{
-			base.OnTextChanged(e);
-			Invalidate();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

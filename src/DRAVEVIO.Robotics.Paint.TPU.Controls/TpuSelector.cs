@@ -10,7 +10,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 	/// Shows a Value that the user edits in place: a typed character replaces the one at the caret,
 	/// and Enter takes the text when every validation entry accepts it.
 	/// </summary>
-	public class TpuSelector : Control
+	public class TpuSelector : TpuControl
 	{
 		private string _value = string.Empty;
 		private char[] _edit = new char[0];
@@ -22,12 +22,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		/// Raised with the new Value when it is set, by Enter or in code.
 		/// </summary>
 		public event EventHandler<TpuSelector, string> ValueChanged;
-
-		public TpuSelector()
-		{
-			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
-			BackColor = Color.White;
-		}
 
 		/// <summary>
 		/// Characters that can be typed; the others in Value stay and are skipped.
@@ -61,17 +55,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 					ValueChanged(this, value);
 				}
 			}
-		}
-
-		public new bool DoubleBuffered
-		{
-			get { return base.DoubleBuffered; }
-			set { base.DoubleBuffered = value; }
-		}
-
-		protected override bool IsInputKey(Keys keyData)
-		{
-			return keyData == Keys.Enter || base.IsInputKey(keyData);
 		}
 
 		protected override void OnKeyPress(KeyPressEventArgs e)
@@ -109,12 +92,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			{
 				Log.Exception(x);
 			}
-		}
-
-		protected override void OnMouseDown(MouseEventArgs e)
-		{
-			base.OnMouseDown(e);
-			Focus();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
