@@ -36,7 +36,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.Tests
 			Form = Program.CreateScreen();
 			Window = Form.Controls["TpuWndDateTime"];
 			Form.Show();
-			Pump(() => false, 300);
+			// The screen fills the address field in work it queues once it is shown.
+			Pump(() => Get<Control>("tbTimeServerAddress").Text != "[ timeserver address ]");
 			return this;
 		}
 
@@ -58,9 +59,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.Tests
 		/// <summary>
 		/// Runs the window's queued work until the condition holds or the time is over.
 		/// </summary>
-		public static bool Pump(Func<bool> condition, int milliseconds = 5000)
+		public static bool Pump(Func<bool> condition)
 		{
-			for (System.DateTime end = System.DateTime.Now.AddMilliseconds(milliseconds); System.DateTime.Now < end; Thread.Sleep(10))
+			for (System.DateTime end = System.DateTime.Now.AddSeconds(5); System.DateTime.Now < end; Thread.Sleep(10))
 			{
 				Application.DoEvents();
 				if (condition())
