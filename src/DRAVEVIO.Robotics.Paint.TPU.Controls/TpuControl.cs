@@ -22,6 +22,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			set { base.DoubleBuffered = value; }
 		}
 
+		/// <summary>
+		/// Color of the text: gray while disabled.
+		/// </summary>
+		protected Color TextColor
+		{
+			get { return Enabled ? ForeColor : SystemColors.GrayText; }
+		}
+
 		protected override bool IsInputKey(Keys keyData)
 		{
 			return keyData == Keys.Up || keyData == Keys.Down || keyData == Keys.Enter || base.IsInputKey(keyData);

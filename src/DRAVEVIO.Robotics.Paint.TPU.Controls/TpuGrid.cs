@@ -122,12 +122,17 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 				if (value == _row)
 					return;
 				_row = value;
-				int body = _row - RowsHeader, visible = Math.Max(1, (Height - 2) / (Font.Height + 6) - RowsHeader);
+				int body = _row - RowsHeader, visible = Math.Max(1, (Height - 2) / RowHeight - RowsHeader);
 				_top = Math.Max(0, Math.Min(_top, body));
 				if (body >= _top + visible)
 					_top = body - visible + 1;
 				Moved();
 			}
+		}
+
+		private int RowHeight
+		{
+			get { return Font.Height + 6; }
 		}
 
 		private void Moved()
@@ -176,7 +181,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			try
 			{
 				base.OnMouseDown(e);
-				int row = (e.Y - 1) / (Font.Height + 6);
+				int row = (e.Y - 1) / RowHeight;
 				if (row >= RowsHeader && row + _top < Items.Rows)
 					Row = row + _top;
 			}
@@ -207,7 +212,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 				using (SolidBrush brush = new SolidBrush(Background))
 					g.FillRectangle(brush, ClientRectangle);
 			}
-			int h = Font.Height + 6;
+			int h = RowHeight;
 			for (int i = 0, y = 1; y < Height; i++, y += h)
 			{
 				int r = i < RowsHeader ? i : i + _top;
@@ -217,7 +222,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 				{
 					Rectangle cell = new Rectangle(x, y, Items.GetColumnInfo(c).Width, h);
 					bool header = r < RowsHeader || c < ColumnsHeader;
-					Color fore = Enabled ? ForeColor : Color.Gray;
+					Color fore = TextColor;
 					if (header)
 						g.FillRectangle(Brushes.LightGray, cell);
 					else if (r == _row && (WholeLineSelection || c == _column))

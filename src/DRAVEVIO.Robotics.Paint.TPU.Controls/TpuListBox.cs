@@ -46,13 +46,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 			}
 		}
 
-		/// <summary>
-		/// The items of the list.
-		/// </summary>
-		public class TpuListBoxItemCollection : Collection<TpuListBoxItem>
-		{
-		}
-
 		private int _cursor;
 
 		/// <summary>Raised when the cursor moves to an item.</summary>
@@ -62,7 +55,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		public new event EventHandler<TpuListBox, int> OnEnter;
 
 		/// <summary>The items of the list.</summary>
-		public TpuListBoxItemCollection Items { get; } = new TpuListBoxItemCollection();
+		public Collection<TpuListBoxItem> Items { get; } = new Collection<TpuListBoxItem>();
 
 		/// <summary>
 		/// Index of the selected item. Setting it shows the item's text and raises OnCursorChanged.
@@ -145,8 +138,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Color fore = Enabled ? ForeColor : Color.Gray;
-			TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(3, 0, Width - 6, Height), fore,
+			TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(3, 0, Width - 6, Height), TextColor,
 				TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
 			e.Graphics.DrawRectangle(Pens.Gray, 0, 0, Width - 1, Height - 1);
 		}

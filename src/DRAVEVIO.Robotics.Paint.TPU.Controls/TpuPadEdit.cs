@@ -33,7 +33,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			e.Graphics.DrawRectangle(Pens.Gray, 0, 0, Width - 1, Height - 1);
-			TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+			TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, TextColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
 		}
 
 		private void RaiseEnter()

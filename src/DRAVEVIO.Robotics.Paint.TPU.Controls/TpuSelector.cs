@@ -97,7 +97,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			e.Graphics.DrawRectangle(Pens.Gray, 0, 0, Width - 1, Height - 1);
-			Color color = Enabled ? ForeColor : SystemColors.GrayText;
 			TextFormatFlags flags = TextFormatFlags.NoPadding | TextFormatFlags.VerticalCenter;
 			int x = 4;
 			for (int i = 0; i < _edit.Length; i++)
@@ -112,7 +111,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
 				}
 				else
 				{
-					TextRenderer.DrawText(e.Graphics, character, Font, cell, color, flags);
+					TextRenderer.DrawText(e.Graphics, character, Font, cell, TextColor, flags);
 				}
 				x += size.Width;
 			}

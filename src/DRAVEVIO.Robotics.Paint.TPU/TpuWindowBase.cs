@@ -118,9 +118,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU
 		/// </summary>
 		protected void TpuShowPopup(TpuPopupBase popup)
 		{
-			TpuWindowBase window = popup;
-			window._owner = this;
-			window._ownerFocus = ActiveControl;
+			popup._owner = this;
+			popup._ownerFocus = ActiveControl;
 			popup.Location = new System.Drawing.Point((Width - popup.Width) / 2, (Height - popup.Height) / 2);
 			Controls.Add(popup);
 			popup.BringToFront();
