@@ -39,6 +39,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
       private string _infoTimeServerAddress = string.Empty;
 		private List<CountryTimeZone> _listCountryTimeZone;
       private System.DateTime _dateTime;
+		// Time since _dateTime's time of day was read or typed; OK adds it, so the clock runs on.
+		private System.Diagnostics.Stopwatch _dateTimeAge = new System.Diagnostics.Stopwatch();
 
 		private System.ComponentModel.IContainer components = null;
 		private TpuSelector tpuSelectorDate;
@@ -171,6 +173,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				   // example, "07:45" gives 07:45:00 on the current date.
 				   System.DateTime dateTime = new System.DateTime(_dateTime.Year, _dateTime.Month, _dateTime.Day, (int)Convert.Convert.ToDouble(time[0]), (int)Convert.Convert.ToDouble(time[1]), 0);
 					_dateTime = dateTime;
+					_dateTimeAge.Restart();
 				}
 			}
 			catch (Exception ex)
@@ -293,7 +296,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					this.TpuShowWaitingMessage(enumIndicatorText.BUSY);
 					// The selected zone is set on the controller for the duration of the test, so
 					// the returned time refers to that zone. The previous zone is restored on the
-					// worker thread once the test returns.
+					// worker thread once the test returns or fails.
 					string currentTimeZone = Controller.GetTimeZone();
 					Controller.SetTimeZone(lbTimeZones.SelectedItem.Text);
 
@@ -301,7 +304,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					{
 						// realDate is captured by the closure and filled through ref by the test
 						// call.
-						bIsValidDateTimef = Controller.TestTimeServer(timeserverAddress, ref realDate);
+						try
+						{
+							bIsValidDateTimef = Controller.TestTimeServer(timeserverAddress, ref realDate);
+						}
+						catch (Exception ex)
+						{
+							Log.Exception(ex);
+						}
 						Controller.SetTimeZone(currentTimeZone);
                         // Popups and field updates have to run on the UI thread.
                         BeginInvoke(new DRAVEVIO.Robotics.Paint.Handler(delegate()
@@ -670,12 +680,13 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			{
 				System.DateTime time = Controller.Time;
 				_dateTime = time;
+				_dateTimeAge.Restart();
 				_listCountryTimeZone = ReadTimeZones();
 				_listOfCountryName = ReadCountryNames();
 				GetCountryNames();
 				GetTimeZoneDetails();
 
-				string serverName = Controller.GetTimeServer();
+				string serverName = Controller.GetTimeServer() ?? string.Empty;
 				_infoTimeServerAddress = serverName;
 				// Update the TimeServer
 				if (string.IsNullOrEmpty(serverName))
@@ -850,8 +861,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					Controller.SetTimeServer(tbTimeServerAddress.Text.Trim());
 				}
 				// The zone is written before the time, and the panel clock is set last from the
-				// same _dateTime.
+				// same _dateTime, moved on by the time since it was read or typed.
 				Controller.SetTimeZone(System.Convert.ToString(lbTimeZones.SelectedItem.Text).Trim());
+				_dateTime = _dateTime + _dateTimeAge.Elapsed;
 				Controller.Time = _dateTime;
 				SetDateTime(_dateTime);
 			}

@@ -26,6 +26,16 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.Tests
 		}
 
 		[Fact]
+		public void OkAfterAWaitDoesNotSetTheClockBack()
+		{
+			Screen screen = new Screen("Etc/UTC", "").Open();
+			System.Threading.Thread.Sleep(2000);
+			System.DateTime now = screen.Controller.Time;
+			Click(screen, "OK");
+			Assert.True(screen.Controller.Time >= now);
+		}
+
+		[Fact]
 		public void CancelWritesNothingAndCloses()
 		{
 			Screen screen = new Screen("Etc/UTC", "").Open();
