@@ -434,7 +434,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			// line with fewer than three tab-separated fields is ignored.
 			int noOfLine = 35;
 			string fileName = string.Empty;
-			string countryName = string.Empty;
+			string countryCode = string.Empty;
 
 			try
 			{
@@ -449,7 +449,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					using (StreamReader sReader = new StreamReader(fileName, Encoding.UTF8))
 					{
 						string[] result = sReader.ReadToEnd().Split('\n');
-						countryName = string.Empty;
+						countryCode = string.Empty;
 						for (int lineCounter = noOfLine; lineCounter < result.Length; lineCounter++)
 						{
 							string[] timeZoneLine = result[lineCounter].Split('\t');
@@ -458,9 +458,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								// Rows are grouped by their first field only while equal codes sit
 								// on consecutive lines. A code that shows up again later starts a
 								// second CountryTimeZone entry.
-								if (countryName != System.Convert.ToString(timeZoneLine[0]))
+								if (countryCode != System.Convert.ToString(timeZoneLine[0]))
 								{
-									countryName = System.Convert.ToString(timeZoneLine[0]);
+									countryCode = System.Convert.ToString(timeZoneLine[0]);
 									// The first group change finds the initial empty
 									// CountryTimeZone, which has no code, so it is not added to
 									// the list.
@@ -471,17 +471,17 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 									countryTimeZone = new CountryTimeZone();
 									timeZone = new DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone();
 									countryTimeZone.CountryCode = System.Convert.ToString(timeZoneLine[0]);
-									timeZone.CountryTimeZone = System.Convert.ToString(timeZoneLine[1]);
-									timeZone.TimeZoneDescriptions = System.Convert.ToString(timeZoneLine[2]);
-									countryTimeZone.GetTimeZone = new List<DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone>();
-									countryTimeZone.GetTimeZone.Add(timeZone);
+									timeZone.Coordinates = System.Convert.ToString(timeZoneLine[1]);
+									timeZone.TimeZoneName = System.Convert.ToString(timeZoneLine[2]);
+									countryTimeZone.TimeZones = new List<DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone>();
+									countryTimeZone.TimeZones.Add(timeZone);
 								}
 								else
 								{
 									timeZone = new DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone();
-									timeZone.CountryTimeZone = System.Convert.ToString(timeZoneLine[1]);
-									timeZone.TimeZoneDescriptions = System.Convert.ToString(timeZoneLine[2]);
-									countryTimeZone.GetTimeZone.Add(timeZone);
+									timeZone.Coordinates = System.Convert.ToString(timeZoneLine[1]);
+									timeZone.TimeZoneName = System.Convert.ToString(timeZoneLine[2]);
+									countryTimeZone.TimeZones.Add(timeZone);
 								}
 								// When the text ends with '\n', Split leaves an empty last
 								// element, so the last data row sits at Length - 2. That row
@@ -491,11 +491,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								{
 									listCountryTimeZone.Add(countryTimeZone);
 								}
-								// This map goes from description to country code and feeds the
+								// This map goes from zone name to country code and feeds the
 								// lookup of the current zone. Hashtable.Add throws on a repeated
-								// description, and the catch below then ends the read with the
+								// zone name, and the catch below then ends the read with the
 								// list built so far.
-								_listOftimeZone.Add(System.Convert.ToString(timeZoneLine[2]).Trim(), (object)countryName);
+								_listOftimeZone.Add(System.Convert.ToString(timeZoneLine[2]).Trim(), (object)countryCode);
 							}
 						}
 
@@ -629,7 +629,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 
 				//fill the timezone fields
 				string timeZone = Controller.GetTimeZone();
-				// The controller's zone text is looked up among the zone descriptions to get a
+				// The controller's zone text is looked up among the zone names to get a
 				// country code, and that code is then turned into a country name for preselection.
 				string countryCode = FindCountryCodeOrName(timeZone, _listOftimeZone, true);
 				string countryName = FindCountryCodeOrName(countryCode, _listOfCountryName, false);
@@ -802,10 +802,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								lbTimeZones.Items.Clear();
 							}
 							lastFoundCountryCode = country.CountryCode;
-							for (int i = 0; i < country.GetTimeZone.Count; i++)
+							for (int i = 0; i < country.TimeZones.Count; i++)
 							{
 								lbTimeZones.Items.Insert(lbTimeZones.Items.Count,
-									new TpuListBox.TpuListBoxItem(country.GetTimeZone[i].TimeZoneDescriptions.Trim()));
+									new TpuListBox.TpuListBoxItem(country.TimeZones[i].TimeZoneName.Trim()));
 								lbTimeZones.Invalidate();
 								foundCoutryCode = true;
 							}
