@@ -287,7 +287,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			{
 
 				System.DateTime realDate;
-				bool bIsValidDateTimef=false;
+				bool isValidDateTime=false;
 				realDate=new System.DateTime();
 
 				string timeserverAddress = tbTimeServerAddress.Text.Trim();
@@ -306,7 +306,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 						// call.
 						try
 						{
-							bIsValidDateTimef = Controller.TestTimeServer(timeserverAddress, ref realDate);
+							isValidDateTime = Controller.TestTimeServer(timeserverAddress, ref realDate);
 						}
 						catch (Exception ex)
 						{
@@ -317,14 +317,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
                         BeginInvoke(new DRAVEVIO.Robotics.Paint.Handler(delegate()
 						{
 							this.TpuHideMessage();
-							if (bIsValidDateTimef == true)
+							if (isValidDateTime == true)
 							{
 								_dateTime = realDate;
-								string TimezonefullName = System.Convert.ToString(lbTimeZones.SelectedItem.Text).Trim();
+								string timeZoneName = System.Convert.ToString(lbTimeZones.SelectedItem.Text).Trim();
 
-								string stringLine1 = string.Format( GetString("ConnectionTest"), timeserverAddress, TimezonefullName, _dateTime.ToString());
+								string message = string.Format( GetString("ConnectionTest"), timeserverAddress, timeZoneName, _dateTime.ToString());
 							   
-								TpuPopupFullscreen popup = new TpuPopupFullscreen(stringLine1, Buttons.OK);
+								TpuPopupFullscreen popup = new TpuPopupFullscreen(message, Buttons.OK);
 									
 
 								this.TpuShowPopup(popup);
@@ -336,8 +336,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 							else
 							{
 
-								string stringLineTimeOut = string.Format(GetString("ConnectionTestTimedOut"), this.tbTimeServerAddress.Text.Trim());
-								TpuPopupFullscreen popup = new TpuPopupFullscreen(stringLineTimeOut, Buttons.OK);
+								string message = string.Format(GetString("ConnectionTestTimedOut"), this.tbTimeServerAddress.Text.Trim());
+								TpuPopupFullscreen popup = new TpuPopupFullscreen(message, Buttons.OK);
                                 this.TpuShowPopup(popup);
 							}
 						}));
@@ -370,11 +370,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			}
 		}
 
-		private void ShowServer(string currentTimeZone)
+		private void ShowServer(string timeServer)
 		{
 			TpuPopupAlphaPad popup = TpuPopupAlphaPad.Instance;
 			popup.Text = GetString("TimeServer");
-			popup.Value = currentTimeZone;
+			popup.Value = timeServer;
 			popup.Tag = "TimeServer";
 			this.TpuShowPopup(popup);
 		}
@@ -514,36 +514,36 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 		/// contains, and the key is returned. Every entry is scanned and the last match wins. An
 		/// empty string means no match.
 		/// </summary>
-		private string FindCountryCodeOrName(string Value, Hashtable HT, bool isCountryCode)
+		private string FindCountryCodeOrName(string Value, Hashtable table, bool isCountryCode)
 		{
-			string countryName = string.Empty;
+			string result = string.Empty;
 			try
 			{
-				string[] temp = Value.Split(',');
+				string[] parts = Value.Split(',');
 				// A comma-separated value such as a multi-country code is tried part by part in
 				// reverse lookup, and the first part that finds a name is returned.
-				if (temp.Length > 1 && !isCountryCode)
+				if (parts.Length > 1 && !isCountryCode)
 				{
 					//to handle multiplecountries
-					for (int i = 0; i < temp.Length; i++)
+					for (int i = 0; i < parts.Length; i++)
 					{
-						countryName = FindCountryCodeOrName(temp[i], HT, isCountryCode);
-						if (countryName.Length > 0)
+						result = FindCountryCodeOrName(parts[i], table, isCountryCode);
+						if (result.Length > 0)
 						{
-							return countryName;
+							return result;
 						}
 					}
 				}
 				else
 				{
-					IDictionaryEnumerator myEnumerator = HT.GetEnumerator();
+					IDictionaryEnumerator myEnumerator = table.GetEnumerator();
 					if (isCountryCode)
 					{
 						while (myEnumerator.MoveNext())
 						{
 							if (myEnumerator.Key.ToString().Trim().Equals(Value))
 							{
-								countryName = myEnumerator.Value.ToString();
+								result = myEnumerator.Value.ToString();
 							}
 						}
 
@@ -554,7 +554,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 						{
 							if (myEnumerator.Value.ToString().Trim().Equals(Value) || Value.IndexOf(myEnumerator.Value.ToString()) >= 0)
 							{
-								countryName = myEnumerator.Key.ToString();
+								result = myEnumerator.Key.ToString();
 							}
 						}
 
@@ -567,7 +567,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				// Rethrown so the caller's own catch sees the failure.
 				throw;
 			}
-			return countryName;
+			return result;
 		}
 
 		private Hashtable ReadCountryNames()
@@ -592,11 +592,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 						for (int lineCounter = noOfLine; lineCounter < result.Length; lineCounter++)
 						{
 							country = new Country();
-							string[] countryTimeline = result[lineCounter].Split('\t');
-							if (countryTimeline.Length > 1)
+							string[] countryLine = result[lineCounter].Split('\t');
+							if (countryLine.Length > 1)
 							{
-								country.CountryCode = System.Convert.ToString(countryTimeline[0].Trim());
-								country.CountryName = System.Convert.ToString(countryTimeline[1].Trim());
+								country.CountryCode = System.Convert.ToString(countryLine[0].Trim());
+								country.CountryName = System.Convert.ToString(countryLine[1].Trim());
 								_listOfCountryName.Add(country.CountryName.Trim(), (object)country.CountryCode.Trim());
 							}
 						}
@@ -623,8 +623,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				// Countries are inserted in sorted name order.
 				foreach (object value in arrayList)
 				{
-					TpuListBox.TpuListBoxItem cfg = new TpuListBox.TpuListBoxItem(value.ToString(), value);
-					lbCountry.Items.Insert(lbCountry.Items.Count, cfg);
+					TpuListBox.TpuListBoxItem item = new TpuListBox.TpuListBoxItem(value.ToString(), value);
+					lbCountry.Items.Insert(lbCountry.Items.Count, item);
 				}
 
 				//fill the timezone fields
@@ -780,7 +780,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 		private void lbCountry_OnCursorChanged(int cursor)
 		{
 			string lastFoundCountryCode = string.Empty;
-			bool foundCoutryCode = false;
+			bool foundCountryCode = false;
 			try
 			{
 				//get the loaded countrycode
@@ -807,7 +807,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								lbTimeZones.Items.Insert(lbTimeZones.Items.Count,
 									new TpuListBox.TpuListBoxItem(country.TimeZones[i].TimeZoneName.Trim()));
 								lbTimeZones.Invalidate();
-								foundCoutryCode = true;
+								foundCountryCode = true;
 							}
 							lbTimeZones.Cursor = 0;
 							lbTimeZones.Invalidate();
@@ -815,7 +815,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					}
 				}
 				// These are placeholder entries, not countries, so no warning is raised for them.
-				if (!foundCoutryCode && System.Convert.ToString(lbCountry.SelectedItem) != "<List of countries>")
+				if (!foundCountryCode && System.Convert.ToString(lbCountry.SelectedItem) != "<List of countries>")
 				{
 					lbTimeZones.Items.Clear();
 					lbTimeZones.Invalidate();
@@ -836,9 +836,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 		private void lbCountry_OnEnter(TpuListBox sender, int value)
 		{
 			List<string> countryList = new List<string>();
-			foreach (string ss in _listOfCountryName.Keys)
+			foreach (string countryName in _listOfCountryName.Keys)
 			{
-				countryList.Add(ss.ToString());
+				countryList.Add(countryName.ToString());
 			}
 			countryList.Sort();
 
