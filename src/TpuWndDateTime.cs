@@ -153,8 +153,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				   // Input has the form "2024-05-09", split into year, month and day. An
 				   // impossible date throws inside the constructor, is logged, and leaves
 				   // _dateTime unchanged.
-				   System.DateTime dateTime = new System.DateTime((int)Convert.Convert.ToDouble(time[0]), (int)Convert.Convert.ToDouble(time[1]), (int)Convert.Convert.ToDouble(time[2]), _dateTime.Hour, _dateTime.Minute, _dateTime.Second);
-					_dateTime = dateTime;
+				   _dateTime = new System.DateTime((int)Convert.Convert.ToDouble(time[0]), (int)Convert.Convert.ToDouble(time[1]), (int)Convert.Convert.ToDouble(time[2]), _dateTime.Hour, _dateTime.Minute, _dateTime.Second);
 				}
 			}
 			catch (Exception ex)
@@ -171,8 +170,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				{
 				   // Only hour and minute come from the selector, so seconds are reset to 0. For
 				   // example, "07:45" gives 07:45:00 on the current date.
-				   System.DateTime dateTime = new System.DateTime(_dateTime.Year, _dateTime.Month, _dateTime.Day, (int)Convert.Convert.ToDouble(time[0]), (int)Convert.Convert.ToDouble(time[1]), 0);
-					_dateTime = dateTime;
+				   _dateTime = new System.DateTime(_dateTime.Year, _dateTime.Month, _dateTime.Day, (int)Convert.Convert.ToDouble(time[0]), (int)Convert.Convert.ToDouble(time[1]), 0);
 					_dateTimeAge.Restart();
 				}
 			}
@@ -317,10 +315,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
                         BeginInvoke(new DRAVEVIO.Robotics.Paint.Handler(delegate()
 						{
 							this.TpuHideMessage();
-							if (isValidDateTime == true)
+							if (isValidDateTime)
 							{
 								_dateTime = realDate;
-								string timeZoneName = System.Convert.ToString(lbTimeZones.SelectedItem.Text).Trim();
+								string timeZoneName = lbTimeZones.SelectedItem.Text.Trim();
 
 								string message = string.Format( GetString("ConnectionTest"), timeserverAddress, timeZoneName, _dateTime.ToString());
 							   
@@ -458,9 +456,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								// Rows are grouped by their first field only while equal codes sit
 								// on consecutive lines. A code that shows up again later starts a
 								// second CountryTimeZone entry.
-								if (countryCode != System.Convert.ToString(timeZoneLine[0]))
+								if (countryCode != timeZoneLine[0])
 								{
-									countryCode = System.Convert.ToString(timeZoneLine[0]);
+									countryCode = timeZoneLine[0];
 									// The first group change finds the initial empty
 									// CountryTimeZone, which has no code, so it is not added to
 									// the list.
@@ -470,17 +468,17 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 									}
 									countryTimeZone = new CountryTimeZone();
 									timeZone = new DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone();
-									countryTimeZone.CountryCode = System.Convert.ToString(timeZoneLine[0]);
-									timeZone.Coordinates = System.Convert.ToString(timeZoneLine[1]);
-									timeZone.TimeZoneName = System.Convert.ToString(timeZoneLine[2]);
+									countryTimeZone.CountryCode = timeZoneLine[0];
+									timeZone.Coordinates = timeZoneLine[1];
+									timeZone.TimeZoneName = timeZoneLine[2];
 									countryTimeZone.TimeZones = new List<DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone>();
 									countryTimeZone.TimeZones.Add(timeZone);
 								}
 								else
 								{
 									timeZone = new DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime.TimeZone();
-									timeZone.Coordinates = System.Convert.ToString(timeZoneLine[1]);
-									timeZone.TimeZoneName = System.Convert.ToString(timeZoneLine[2]);
+									timeZone.Coordinates = timeZoneLine[1];
+									timeZone.TimeZoneName = timeZoneLine[2];
 									countryTimeZone.TimeZones.Add(timeZone);
 								}
 								// When the text ends with '\n', Split leaves an empty last
@@ -495,7 +493,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 								// lookup of the current zone. Hashtable.Add throws on a repeated
 								// zone name, and the catch below then ends the read with the
 								// list built so far.
-								_listOftimeZone.Add(System.Convert.ToString(timeZoneLine[2]).Trim(), (object)countryCode);
+								_listOftimeZone.Add(timeZoneLine[2].Trim(), countryCode);
 							}
 						}
 
@@ -595,9 +593,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 							string[] countryLine = result[lineCounter].Split('\t');
 							if (countryLine.Length > 1)
 							{
-								country.CountryCode = System.Convert.ToString(countryLine[0].Trim());
-								country.CountryName = System.Convert.ToString(countryLine[1].Trim());
-								_listOfCountryName.Add(country.CountryName.Trim(), (object)country.CountryCode.Trim());
+								country.CountryCode = countryLine[0].Trim();
+								country.CountryName = countryLine[1].Trim();
+								_listOfCountryName.Add(country.CountryName.Trim(), country.CountryCode.Trim());
 							}
 						}
 					}
@@ -678,8 +676,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 		{
 			try
 			{
-				System.DateTime time = Controller.Time;
-				_dateTime = time;
+				_dateTime = Controller.Time;
 				_dateTimeAge.Restart();
 				_listCountryTimeZone = ReadTimeZones();
 				_listOfCountryName = ReadCountryNames();
@@ -734,7 +731,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 
 			   // The Test command only makes sense with a server address, so it is disabled in
 			   // manual mode.
-			   TpuShortcutBar.TpuShortcut compItem = ((TpuShortcutBar.TpuShortcut)this.Menu).GetItem("Test");
+			   TpuShortcutBar.TpuShortcut compItem = this.Menu.GetItem("Test");
 				if (compItem != null)
 				{
 					compItem.Enabled = false;
@@ -760,7 +757,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				tpuSelectorTime.Enabled = false;
 				tpuSelectorTime.Invalidate();
 
-			   TpuShortcutBar.TpuShortcut compItem = ((TpuShortcutBar.TpuShortcut)this.Menu).GetItem("Test");
+			   TpuShortcutBar.TpuShortcut compItem = this.Menu.GetItem("Test");
 
 				if (compItem != null)
 				{
@@ -784,7 +781,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			try
 			{
 				//get the loaded countrycode
-				string countryName = System.Convert.ToString(lbCountry.SelectedItem.Text);
+				string countryName = lbCountry.SelectedItem.Text;
 				string countryCode = FindCountryCodeOrName(countryName, _listOfCountryName, true);
 				if (!string.IsNullOrEmpty(countryCode))
 				{
@@ -838,7 +835,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 			List<string> countryList = new List<string>();
 			foreach (string countryName in _listOfCountryName.Keys)
 			{
-				countryList.Add(countryName.ToString());
+				countryList.Add(countryName);
 			}
 			countryList.Sort();
 
@@ -862,7 +859,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 				}
 				// The zone is written before the time, and the panel clock is set last from the
 				// same _dateTime, moved on by the time since it was read or typed.
-				Controller.SetTimeZone(System.Convert.ToString(lbTimeZones.SelectedItem.Text).Trim());
+				Controller.SetTimeZone(lbTimeZones.SelectedItem.Text.Trim());
 				_dateTime = _dateTime + _dateTimeAge.Elapsed;
 				Controller.Time = _dateTime;
 				SetDateTime(_dateTime);
@@ -903,7 +900,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.DateTime
 					BeginInvoke(new EventHandler<TpuCheckbox, bool>(this.cbNetworkTimeSetting_CheckChanged), sender, value);
 					return;
 				}
-				if (value == true)
+				if (value)
 				{
 					_infoTimeServerAddress = Controller.GetTimeServer();
 					tbTimeServerAddress.Enabled = true;
